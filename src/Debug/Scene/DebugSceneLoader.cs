@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ObnoZo.Asset;
+using ObnoZo.Message;
+using ObnoZo.Input;
+using ObnoZo.Sound;
+
+namespace ObnoZo.Debug.Scene
+{
+    /// <summary>
+    /// デバッグしたいシーンにアタッチすることで、サービスロケーターシステムをデバッグ実行できます。
+    /// </summary>
+    [ExecuteAlways]
+    sealed class DebugSceneLoader : MonoBehaviourEx
+    {
+        [SerializeField]
+        string[] m_AdditiveScenePathList;
+
+        /// <summary>
+        /// Scenes loaded additively from the path list above.
+        /// </summary>
+        List<UnityEngine.SceneManagement.Scene> m_LoadedSceneList = new();
+    }
+}

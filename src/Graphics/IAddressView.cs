@@ -1,0 +1,10 @@
+namespace ObnoZo.Graphics
+{
+    public interface IAddressView
+    {
+        /// <summary>
+        /// Shows whatever the address refers to.
+        /// </summary>
+        void SetAddress( string address );
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObnoZo.Graphics
+{
+    public interface IIntegerView
+    {
+        /// <summary>
+        /// Shows a whole number value.
+        /// </summary>
+        void SetValue( int value );
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObnoZo.Input
+{
+    public sealed class VirtualInputController
+    {
+        
+    }
+}

@@ -1,0 +1,18 @@
+using ObnoZo.Sts;
+
+namespace ObnoZo.Sts
+{
+    public abstract class SingleTypeSinkBase<T> : SingleObjectSinkBase
+    {
+        protected sealed override void Receive(object obj)
+        {
+            // Values of other types, and null, are ignored without error.
+            if (obj is not T) return;
+
+            var value = (T)obj;
+            Receive(value);
+        }
+
+        protected abstract void Receive(T value);
+    }
+}

@@ -1,0 +1,15 @@
+namespace ObnoZo
+{
+    /// <summary>
+    /// ウィンドウモード
+    /// </summary>
+    public enum WindowMode
+    {
+        /// <summary>
+        /// Window mode for the game screen.
+        /// </summary>
+        Borderless,
+        Window,
+        FullScreen,
+    }
+}
