@@ -4,6 +4,9 @@ namespace ObnoZo.Graphics
 {
     public interface IBooleanView
     {
+        /// <summary>
+        /// Shows a true or false state.
+        /// </summary>
         void SetValue(bool value);
     }
     

@@ -8,6 +8,9 @@ namespace ObnoZo.Graphics
     /// </summary>
     public interface IFloatView
     {
+        /// <summary>
+        /// Shows a number value.
+        /// </summary>
         void SetValue(float value);
     }
 }

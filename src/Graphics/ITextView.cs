@@ -9,6 +9,9 @@ namespace ObnoZo.Graphics
     /// </summary>
     public interface ITextView
     {
+        /// <summary>
+        /// Shows the given text.
+        /// </summary>
         public void SetText(string text);
     }
 
