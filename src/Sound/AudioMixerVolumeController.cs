@@ -118,7 +118,7 @@ namespace ObnoZo.Sound
                     return;
                 }
 
-                elapsedTime += Time.deltaTime;
+                elapsedTime += UnityEngine.Time.deltaTime;
                 if (delay > 0.0f && elapsedTime < delay)
                 {
                     return;

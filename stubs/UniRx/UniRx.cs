@@ -105,6 +105,15 @@ namespace UniRx
         public void Dispose() => m_Disposables.Dispose();
     }
 
+    /// <summary>Its token is cancelled when it is disposed.</summary>
+    public sealed class CancellationDisposable : IDisposable
+    {
+        readonly System.Reactive.Disposables.CancellationDisposable m_Disposable = new();
+
+        public System.Threading.CancellationToken Token => m_Disposable.Token;
+        public void Dispose() => m_Disposable.Dispose();
+    }
+
     public static class Disposable
     {
         public static IDisposable Create(Action dispose) => System.Reactive.Disposables.Disposable.Create(dispose);

@@ -25,6 +25,12 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => m_Children[index];
 
+        public void SetAsFirstSibling()
+        {
+            m_Parent?.m_Children.Remove(this);
+            m_Parent?.m_Children.Insert(0, this);
+        }
+
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)

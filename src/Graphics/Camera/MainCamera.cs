@@ -53,13 +53,13 @@ namespace ObnoZo.Graphics.Camera
         /// position and rotation targets are in world space.
         /// </summary>
         public UniTask ChangeFov( float nextFov, float animationDuration = 0f, float animationDelay = 0f, CancellationToken cancellationToken = default ) =>
-            m_FovTweener.StartTransition( nextFov, animationDuration, animationDelay, isAnimationContinued:false, cancellationToken );
+            m_FovTweener.StartTransition( nextFov, animationDuration, animationDelay, isExit:false, cancellationToken );
 
         public UniTask ChangePosition( Vector3 nextPosition, float animationDuration = 0f, float animationDelay = 0f, CancellationToken cancellationToken = default ) =>
-            m_PositionTweener.StartTransition( nextPosition, inWorldSpace:true, animationDuration, animationDelay, isAnimationContinued:false, cancellationToken );
+            m_PositionTweener.StartTransition( nextPosition, isGlobal:true, animationDuration, animationDelay, isExit:false, cancellationToken );
 
         public UniTask ChangeRotation( Quaternion nextRotation, float animationDuration = 0f, float animationDelay = 0f, CancellationToken cancellationToken = default ) =>
-            m_RotationTweener.StartTransition( nextRotation, inWorldSpace:true, animationDuration, animationDelay, isAnimationContinued:false, cancellationToken );
+            m_RotationTweener.StartTransition( nextRotation, isGlobal:true, animationDuration, animationDelay, isExit:false, cancellationToken );
 
         public void StartShake( float amplitude ) =>
             m_ShakeController.StartShake( amplitude );

@@ -12,7 +12,7 @@ namespace ObnoZo.UI.Menu
     /// Menu item that forwards focus to its child focusables and reports pointer enter as focus and
     /// pointer click as a click.
     /// </summary>
-    public class MenuItemView : MonoBehaviourEx, IMenuItem, IFocusable, IMenuItemPointerInput, IViewModel
+    public class MenuItemView : MonoBehaviourEx, IMenuItem, IFocusable, IMenuItemPointerInput, IViewModel, IPointerClickHandler, IPointerEnterHandler
     {
         private IFocusable[] m_Focusables;
         private Transform _transform;

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using ObnoZo.Input;
 using UnityEngine;
 
 namespace ObnoZo.UI.Menu {
@@ -26,6 +28,64 @@ namespace ObnoZo.UI.Menu {
     public static IReadOnlyList<IMenuCursor> GetCursors(Component self) {
       // Results include the object itself and are copied into an array.
       return self.GetComponentsInChildren<IMenuCursor>().ToArray();
+    }
+
+    /// <summary>
+    /// Gives the direction of the arrow key triggered in this input, if any. Y grows upward.
+    /// </summary>
+    internal static bool TryGetMoveDirection(IDeviceInput input, out Vector2 direction) {
+      if (input.IsKeyTriggered((int)CommonKeyType.ArrowUp)) {
+        direction = Vector2.up;
+        return true;
+      }
+      if (input.IsKeyTriggered((int)CommonKeyType.ArrowDown)) {
+        direction = Vector2.down;
+        return true;
+      }
+      if (input.IsKeyTriggered((int)CommonKeyType.ArrowLeft)) {
+        direction = Vector2.left;
+        return true;
+      }
+      if (input.IsKeyTriggered((int)CommonKeyType.ArrowRight)) {
+        direction = Vector2.right;
+        return true;
+      }
+
+      direction = default;
+      return false;
+    }
+
+    /// <summary>
+    /// Finds where focus moves from the focused node in a direction: the nearest decidable node
+    /// whose anchor lies that way (a positive projection on the direction), or, with none, the
+    /// farthest decidable node the other way unless looping is forbidden. Distances are between
+    /// anchors. Returns -1 when there is no such node, or when nothing is focused yet.
+    /// </summary>
+    internal static int FindFocusIndex<T>(IReadOnlyList<T> nodes, Func<T, bool> isDecidable, Func<T, Vector2> getAnchor, int focusingIndex, Vector2 direction, bool isCursorLoopForbidden) {
+      if (focusingIndex < 0) return -1;
+
+      var focusingAnchor = getAnchor(nodes[focusingIndex]);
+      var nearestIndex = -1;
+      var nearestDistance = float.MaxValue;
+      var farthestIndex = -1;
+      var farthestDistance = 0f;
+      for (var i = 0; i < nodes.Count; i++) {
+        if (!isDecidable(nodes[i])) continue;
+
+        var offset = getAnchor(nodes[i]) - focusingAnchor;
+        var projection = Vector2.Dot(offset, direction);
+        var distance = offset.sqrMagnitude;
+        if (projection > 0f && distance < nearestDistance) {
+          nearestIndex = i;
+          nearestDistance = distance;
+        } else if (projection < 0f && distance > farthestDistance) {
+          farthestIndex = i;
+          farthestDistance = distance;
+        }
+      }
+
+      if (nearestIndex >= 0 || isCursorLoopForbidden) return nearestIndex;
+      return farthestIndex;
     }
   }
 }
