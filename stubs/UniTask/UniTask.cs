@@ -67,16 +67,18 @@ namespace Cysharp.Threading.Tasks
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly ConfiguredTaskAwaitable.ConfiguredTaskAwaiter m_Awaiter;
+            readonly Task m_Task;
 
             internal Awaiter(Task task)
             {
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
+                m_Task = task;
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public void GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -115,16 +117,18 @@ namespace Cysharp.Threading.Tasks
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly ConfiguredTaskAwaitable<T>.ConfiguredTaskAwaiter m_Awaiter;
+            readonly Task m_Task;
 
             internal Awaiter(Task<T> task)
             {
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
+                m_Task = task;
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public T GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -306,6 +310,16 @@ namespace Cysharp.Threading.Tasks
                 m_Elapsed.Remove(delay.Completion);
             }
         }
+    }
+
+    /// <summary>
+    /// A continuation runs at once on the completing thread, even where a SynchronizationContext
+    /// (a test runner's) would make an awaiter's continuation go to the thread pool.
+    /// </summary>
+    internal static class Inline
+    {
+        public static void Continue(Task task, Action continuation) => task.ContinueWith(_ => continuation(),
+            CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
     }
 
     internal static class Forgetting
