@@ -41,7 +41,7 @@ namespace Cysharp.Threading.Tasks
         {
             try
             {
-                await task.ConfigureAwait(false);
+                await new UniTask(task);
                 return false;
             }
             catch (OperationCanceledException)
@@ -104,7 +104,7 @@ namespace Cysharp.Threading.Tasks
         {
             try
             {
-                return (false, await task.ConfigureAwait(false));
+                return (false, await new UniTask<T>(task));
             }
             catch (OperationCanceledException)
             {
