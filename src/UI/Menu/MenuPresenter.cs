@@ -62,7 +62,8 @@ namespace ObnoZo.UI.Menu
         {
             if (m_Sink != null && args != null) m_Sink.ReceiveArgs(args);
 
-            SetEnabled(isInitialEnabled);
+            // The view takes its enabled state in Enter: a DeferredMenuView has no view to enable before it.
+            m_Inputtable.IsInputEnabled = isInitialEnabled;
 
             if (m_Config.IsPlayEnterSe) MenuSoundPlayer?.PlayEnterSe();
 
