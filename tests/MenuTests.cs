@@ -16,13 +16,18 @@ using static ObnoZo.Input.CommonKeyType;
 namespace ObnoZo.Tests
 {
     /// <summary>
-    /// An enter that finishes when the test says so.
+    /// An enter that is still running; exits are counted.
     /// </summary>
     public sealed class GateEnterable : MonoBehaviour, IEnterable
     {
-        public UniTaskCompletionSource Gate { get; } = new();
-        public UniTask Enter(CancellationToken cancellationToken = default) => Gate.Task;
-        public UniTask Exit(CancellationToken cancellationToken = default) => UniTask.CompletedTask;
+        public int Exits { get; private set; }
+        public UniTask Enter(CancellationToken cancellationToken = default) => new UniTaskCompletionSource().Task;
+
+        public UniTask Exit(CancellationToken cancellationToken = default)
+        {
+            Exits++;
+            return UniTask.CompletedTask;
+        }
     }
 
     public sealed class MenuTests : SceneTest
@@ -125,6 +130,7 @@ namespace ObnoZo.Tests
             presenter.SetEnabled(true);
             presenter.Exit();
             Assert.Empty(m_Input.Inputtables);
+            Assert.Equal(1, gate.Exits);
         }
 
         [Fact]
