@@ -21,5 +21,24 @@ namespace ObnoZo.Debug.Scene
         /// Scenes loaded additively from the path list above.
         /// </summary>
         List<UnityEngine.SceneManagement.Scene> m_LoadedSceneList = new();
+
+        /// <summary>
+        /// Loads each listed scene additively and keeps it to unload on destroy.
+        /// </summary>
+        private void Awake()
+        {
+            foreach (var path in m_AdditiveScenePathList)
+            {
+                m_LoadedSceneList.Add(SceneManager.LoadScene(path, new LoadSceneParameters(LoadSceneMode.Additive)));
+            }
+        }
+
+        private void OnDestroy()
+        {
+            foreach (var scene in m_LoadedSceneList)
+            {
+                SceneManager.UnloadSceneAsync(scene);
+            }
+        }
     }
 }
