@@ -82,8 +82,8 @@ namespace ObnoZo.Asset
 
         /// <summary>
         /// Returns the progress stream. With no tasks it emits 1 at once and completes. Otherwise
-        /// it emits 0 during this call, before the caller can subscribe, because a plain Subject
-        /// does not replay.
+        /// it emits 0 during this call, before the caller can subscribe, so the stream replays
+        /// what it has sent to each new subscriber.
         /// </summary>
         public IObservable<float> StartLoad()
         {
@@ -102,7 +102,7 @@ namespace ObnoZo.Asset
                 //ロード中に切り替え
                 m_State = State.Loading;
                 m_ProgressCount = 0;
-                m_ProgressSubject = new Subject<float>();
+                m_ProgressSubject = new ReplaySubject<float>();
                 //最初に0
                 m_ProgressSubject.OnNext( 0 );
                 //一定時間ごとにロードを進めてくれるやつ
@@ -166,7 +166,7 @@ namespace ObnoZo.Asset
 
         State m_State;
         int m_ProgressCount;
-        Subject<float> m_ProgressSubject;
+        ReplaySubject<float> m_ProgressSubject;
         List<ITask> m_TaskList = new();
     }
 }

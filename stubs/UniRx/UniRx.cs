@@ -76,6 +76,18 @@ namespace UniRx
         public void Dispose() => m_Subject.Dispose();
     }
 
+    /// <summary>Gives every value sent so far to each new subscriber, then the ones after.</summary>
+    public sealed class ReplaySubject<T> : ISubject<T>, IDisposable
+    {
+        readonly RxSubjects.ReplaySubject<T> m_Subject = new();
+
+        public void OnNext(T value) => m_Subject.OnNext(value);
+        public void OnError(Exception error) => m_Subject.OnError(error);
+        public void OnCompleted() => m_Subject.OnCompleted();
+        public IDisposable Subscribe(IObserver<T> observer) => m_Subject.Subscribe(observer);
+        public void Dispose() => m_Subject.Dispose();
+    }
+
     /// <summary>Gives its last value once it completes, also to later subscribers.</summary>
     public sealed class AsyncSubject<T> : ISubject<T>, IDisposable
     {
