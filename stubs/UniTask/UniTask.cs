@@ -66,17 +66,19 @@ namespace Cysharp.Threading.Tasks
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
+            readonly Task m_Task;
             readonly ConfiguredTaskAwaitable.ConfiguredTaskAwaiter m_Awaiter;
 
             internal Awaiter(Task task)
             {
+                m_Task = task;
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public void GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -114,17 +116,19 @@ namespace Cysharp.Threading.Tasks
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
+            readonly Task<T> m_Task;
             readonly ConfiguredTaskAwaitable<T>.ConfiguredTaskAwaiter m_Awaiter;
 
             internal Awaiter(Task<T> task)
             {
+                m_Task = task;
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public T GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -306,6 +310,17 @@ namespace Cysharp.Threading.Tasks
                 m_Elapsed.Remove(delay.Completion);
             }
         }
+    }
+
+    /// <summary>
+    /// Runs an await's continuation on the thread that completes the task. An await on a Task would
+    /// queue it to the thread pool instead when that thread has a SynchronizationContext, as a test
+    /// runner's thread does.
+    /// </summary>
+    internal static class Inline
+    {
+        public static void Continue(Task task, Action continuation) => task.ContinueWith(_ => continuation(),
+            CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
     }
 
     internal static class Forgetting
