@@ -21,24 +21,6 @@ namespace ObnoZo.Tests
             public IReadOnlyDictionary<string, object> ExposeArgs() => Args;
         }
 
-        sealed class Door : MonoBehaviour, IEnterable
-        {
-            public UniTaskCompletionSource Gate;
-            public bool IsIn;
-
-            public UniTask Enter(CancellationToken cancellationToken = default)
-            {
-                IsIn = true;
-                return (Gate = new UniTaskCompletionSource()).Task;
-            }
-
-            public UniTask Exit(CancellationToken cancellationToken = default)
-            {
-                IsIn = false;
-                return (Gate = new UniTaskCompletionSource()).Task;
-            }
-        }
-
         /// <summary>A child holding the sink under the id, with the view components added before it wakes.</summary>
         static GameObject Sink<T>(Component parent, string id, params System.Type[] views) where T : Component
         {
@@ -148,7 +130,7 @@ namespace ObnoZo.Tests
         }
 
         [Fact]
-        public void EnablablesAndEnterablesPassTheCallOnToTheirParts()
+        public void EnablablesPassSetEnabledOnToTheirParts()
         {
             var cascade = Make<CascadeEnablable>();
             var nested = Make<Image>("nested", Make<Image>("child", cascade.transform).transform);
@@ -165,19 +147,6 @@ namespace ObnoZo.Tests
             composite.SetEnabled(true);
             Assert.Equal(Color.white, nested.color);
 
-            var group = Make<CascadeEnterable>();
-            var doors = new[] { Make<Door>(null, group.transform), Make<Door>(null, Node(group.transform)) };
-            var entering = group.Enter();
-            Assert.True(doors[0].IsIn && doors[1].IsIn);
-            doors[0].Gate.TrySetResult();
-            Assert.False(entering.GetAwaiter().IsCompleted);
-            doors[1].Gate.TrySetResult();
-            Assert.True(entering.GetAwaiter().IsCompleted);
-            var exiting = group.Exit();
-            Assert.False(doors[0].IsIn || doors[1].IsIn);
-            doors[0].Gate.TrySetResult();
-            doors[1].Gate.TrySetResult();
-            Assert.True(exiting.GetAwaiter().IsCompleted);
         }
     }
 }

@@ -72,32 +72,31 @@ namespace ObnoZo.Tests
         }
 
         [Fact]
-        public void MoveAndScaleElementsComeInAndGoOutOverTheirDurations()
+        public void MoveAndScaleElementsComeInAndGoOutOverTheirDurationsTogetherUnderACascade()
         {
-            var gameObject = Host.Build("move");
+            var group = Make<CascadeEnterable>();
+            var gameObject = Host.Build("move", group.transform);
             gameObject.transform.position = new Vector3(10, 20, 0);
             var move = Fill(gameObject.AddComponent<UIMoveElement>(), ("m_DurationType", AnimationDurationType.Short), ("m_ExitingOffset", new Vector2(0, -200)));
-            var scale = Make<UIScaleElement>(null, null, false, ("m_DurationType", AnimationDurationType.Long));
+            var scale = Make<UIScaleElement>(null, Host.Build("nested", group.transform).transform, false, ("m_DurationType", AnimationDurationType.Long));
+            scale.transform.parent.gameObject.SetActive(true);
 
-            var entering = move.Enter(default);
-            var growing = scale.Enter(default);
+            var entering = group.Enter(default);
             Near(-180, move.transform.position.y);
             Near(0, scale.transform.localScale.x);
             Host.Step(5);
             Near(-80, move.transform.position.y);
             Host.Step(5);
-            Assert.True(entering.GetAwaiter().IsCompleted);
             Near(20, move.transform.position.y);
             Near(10, move.transform.position.x);
-            Assert.False(growing.GetAwaiter().IsCompleted);
+            Assert.False(entering.GetAwaiter().IsCompleted);
             Host.Step(20);
-            Assert.True(growing.GetAwaiter().IsCompleted);
+            Assert.True(entering.GetAwaiter().IsCompleted);
             Assert.True(scale.transform.localScale == Vector3.one);
 
-            var leaving = move.Exit(default);
-            var shrinking = scale.Exit(default);
+            var leaving = group.Exit(default);
             Host.Step(30);
-            Assert.True(leaving.GetAwaiter().IsCompleted && shrinking.GetAwaiter().IsCompleted);
+            Assert.True(leaving.GetAwaiter().IsCompleted);
             Near(-180, move.transform.position.y);
             Assert.True(scale.transform.localScale == Vector3.zero);
         }

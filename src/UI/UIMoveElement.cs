@@ -11,7 +11,7 @@ namespace ObnoZo.UI
     /// position.
     /// </summary>
     [RequireComponent(typeof(PositionTweener))]
-    public class UIMoveElement : PausableBehaviour, IUIElement
+    public class UIMoveElement : PausableBehaviour, IUIElement, IEnterable
     {
         [SerializeField]
         private AnimationDurationType m_DurationType;

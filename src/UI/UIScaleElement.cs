@@ -12,7 +12,7 @@ namespace ObnoZo.UI
     /// Grows from zero to unit scale on Enter and shrinks back to zero on Exit.
     /// </summary>
     [RequireComponent(typeof(ScaleTweener))]
-    public class UIScaleElement : PausableBehaviour, IUIElement
+    public class UIScaleElement : PausableBehaviour, IUIElement, IEnterable
     {
         [SerializeField]
         private AnimationDurationType m_DurationType;
