@@ -41,7 +41,7 @@ namespace Cysharp.Threading.Tasks
         {
             try
             {
-                await task.ConfigureAwait(false);
+                await new UniTask(task);
                 return false;
             }
             catch (OperationCanceledException)
@@ -67,16 +67,18 @@ namespace Cysharp.Threading.Tasks
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly ConfiguredTaskAwaitable.ConfiguredTaskAwaiter m_Awaiter;
+            readonly Task m_Task;
 
             internal Awaiter(Task task)
             {
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
+                m_Task = task;
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public void GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
         }
     }
 
@@ -102,7 +104,7 @@ namespace Cysharp.Threading.Tasks
         {
             try
             {
-                return (false, await task.ConfigureAwait(false));
+                return (false, await new UniTask<T>(task));
             }
             catch (OperationCanceledException)
             {
@@ -115,16 +117,18 @@ namespace Cysharp.Threading.Tasks
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly ConfiguredTaskAwaitable<T>.ConfiguredTaskAwaiter m_Awaiter;
+            readonly Task m_Task;
 
             internal Awaiter(Task<T> task)
             {
                 m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
+                m_Task = task;
             }
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public T GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => m_Awaiter.OnCompleted(continuation);
-            public void UnsafeOnCompleted(Action continuation) => m_Awaiter.UnsafeOnCompleted(continuation);
+            public void OnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
         }
     }
 
@@ -313,6 +317,11 @@ namespace Cysharp.Threading.Tasks
         /// <summary>A fault is written to standard error instead of being lost.</summary>
         public static void Watch(Task task) => task.ContinueWith(t => Console.Error.WriteLine(t.Exception.InnerException),
             CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+
+        /// <summary>Runs an await's continuation at once on the completing thread, whatever SynchronizationContext
+        /// the awaiting thread has (a test runner's one would send a plain Task's await to the thread pool).</summary>
+        public static void Continue(Task task, Action continuation) => task.ContinueWith(_ => continuation(),
+            CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
     }
 }
 
