@@ -185,10 +185,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the named method on every component that has one, as an animation event does.</summary>
+        /// <summary>Calls the named method on every script (MonoBehaviour) that has one, as an animation event does.</summary>
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (var component in m_Components.ToArray())
+            foreach (var component in m_Components.OfType<MonoBehaviour>().ToArray())
             {
                 Messages.Send(component, methodName, value);
             }
