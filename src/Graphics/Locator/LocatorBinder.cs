@@ -63,8 +63,8 @@ namespace ObnoZo.Graphics.Locator
         /// </summary>
         private void MatchImpl(ILocator target, Transform myLocator, Vector3 positionOffset, Quaternion rotationOffset)
         {
-            _transform.position = target.WorldPosition - (myLocator.position - _transform.position) + positionOffset;
             _transform.rotation = target.WorldRotation * Quaternion.Inverse(myLocator.rotation) * _transform.rotation * rotationOffset;
+            _transform.position = target.WorldPosition - (myLocator.position - _transform.position) + positionOffset;
         }
 
         private void BindImpl(ILocator target, Transform myLocator, Vector3? positionOffset = null, Quaternion? rotationOffset = null)
