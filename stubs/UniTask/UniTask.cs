@@ -77,8 +77,8 @@ namespace Cysharp.Threading.Tasks
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public void GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
-            public void UnsafeOnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -127,8 +127,8 @@ namespace Cysharp.Threading.Tasks
 
             public bool IsCompleted => m_Awaiter.IsCompleted;
             public T GetResult() => m_Awaiter.GetResult();
-            public void OnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
-            public void UnsafeOnCompleted(Action continuation) => Forgetting.Continue(m_Task, continuation);
+            public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
+            public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
     }
 
@@ -312,16 +312,21 @@ namespace Cysharp.Threading.Tasks
         }
     }
 
+    /// <summary>
+    /// A continuation runs at once on the completing thread, even where a SynchronizationContext
+    /// (a test runner's) would make an awaiter's continuation go to the thread pool.
+    /// </summary>
+    internal static class Inline
+    {
+        public static void Continue(Task task, Action continuation) => task.ContinueWith(_ => continuation(),
+            CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+    }
+
     internal static class Forgetting
     {
         /// <summary>A fault is written to standard error instead of being lost.</summary>
         public static void Watch(Task task) => task.ContinueWith(t => Console.Error.WriteLine(t.Exception.InnerException),
             CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
-
-        /// <summary>Runs an await's continuation at once on the completing thread, whatever SynchronizationContext
-        /// the awaiting thread has (a test runner's one would send a plain Task's await to the thread pool).</summary>
-        public static void Continue(Task task, Action continuation) => task.ContinueWith(_ => continuation(),
-            CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
     }
 }
 
