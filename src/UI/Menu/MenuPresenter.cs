@@ -94,26 +94,8 @@ namespace ObnoZo.UI.Menu
 
         private bool ProcessInput(IDeviceInput input, double deltaSeconds, double mouseDeltaSeconds)
         {
-            if (MenuViewUtil.TryGetMoveDirection(input, out var direction))
-            {
-                MoveFocus(direction);
-                return true;
-            }
-
-            if (input.IsKeyTriggered((int)CommonKeyType.Decide))
-            {
-                // Before Enter has focused a node there is no node to decide.
-                if (m_FocusingIndex.Value >= 0) Decide(m_FocusingIndex.Value);
-                return true;
-            }
-
-            if (input.IsKeyTriggered((int)CommonKeyType.Cancel))
-            {
-                Cancel();
-                return true;
-            }
-
-            return false;
+            // Before Enter has focused a node there is no node to decide.
+            return MenuViewUtil.ProcessMenuKey(input, MoveFocus, () => { if (m_FocusingIndex.Value >= 0) Decide(m_FocusingIndex.Value); }, Cancel);
         }
 
         private void MoveFocus(Vector2 direction)

@@ -31,28 +31,19 @@ namespace ObnoZo.UI.Menu {
     }
 
     /// <summary>
-    /// Gives the direction of the arrow key triggered in this input, if any. Y grows upward.
+    /// Hands the menu key triggered in this input to its callback: an arrow key's direction (y grows
+    /// upward), Decide or Cancel. False when the input holds none of them.
     /// </summary>
-    internal static bool TryGetMoveDirection(IDeviceInput input, out Vector2 direction) {
-      if (input.IsKeyTriggered((int)CommonKeyType.ArrowUp)) {
-        direction = Vector2.up;
-        return true;
-      }
-      if (input.IsKeyTriggered((int)CommonKeyType.ArrowDown)) {
-        direction = Vector2.down;
-        return true;
-      }
-      if (input.IsKeyTriggered((int)CommonKeyType.ArrowLeft)) {
-        direction = Vector2.left;
-        return true;
-      }
-      if (input.IsKeyTriggered((int)CommonKeyType.ArrowRight)) {
-        direction = Vector2.right;
-        return true;
-      }
+    internal static bool ProcessMenuKey(IDeviceInput input, Action<Vector2> moveFocus, Action decide, Action cancel) {
+      if (input.IsKeyTriggered((int)CommonKeyType.ArrowUp)) moveFocus(Vector2.up);
+      else if (input.IsKeyTriggered((int)CommonKeyType.ArrowDown)) moveFocus(Vector2.down);
+      else if (input.IsKeyTriggered((int)CommonKeyType.ArrowLeft)) moveFocus(Vector2.left);
+      else if (input.IsKeyTriggered((int)CommonKeyType.ArrowRight)) moveFocus(Vector2.right);
+      else if (input.IsKeyTriggered((int)CommonKeyType.Decide)) decide();
+      else if (input.IsKeyTriggered((int)CommonKeyType.Cancel)) cancel();
+      else return false;
 
-      direction = default;
-      return false;
+      return true;
     }
 
     /// <summary>

@@ -96,27 +96,9 @@ namespace ObnoZo.UI.Menu
 
         private bool ProcessInput(IDeviceInput input, double deltaSeconds, double mouseDeltaSeconds)
         {
-            if (MenuViewUtil.TryGetMoveDirection(input, out var direction))
-            {
-                MoveFocus(direction);
-                return true;
-            }
-
-            if (input.IsKeyTriggered((int)CommonKeyType.Decide))
-            {
-                // Before the first Focus there is no target to decide.
-                if (m_FocusingIndex.Value >= 0) Decide(m_FocusingIndex.Value);
-                return true;
-            }
-
-            if (input.IsKeyTriggered((int)CommonKeyType.Cancel))
-            {
-                MenuSoundPlayer?.PlayCancelSe();
-                m_Cancelled.OnNext(Unit.Default);
-                return true;
-            }
-
-            return m_ProcessOtherKeyInput != null && m_ProcessOtherKeyInput(input);
+            // Before the first Focus there is no target to decide.
+            return MenuViewUtil.ProcessMenuKey(input, MoveFocus, () => { if (m_FocusingIndex.Value >= 0) Decide(m_FocusingIndex.Value); }, Cancel)
+                || (m_ProcessOtherKeyInput != null && m_ProcessOtherKeyInput(input));
         }
 
         private void MoveFocus(Vector2 direction)
@@ -138,6 +120,12 @@ namespace ObnoZo.UI.Menu
 
             MenuSoundPlayer?.PlayDecideSe();
             m_Decided.OnNext(index);
+        }
+
+        private void Cancel()
+        {
+            MenuSoundPlayer?.PlayCancelSe();
+            m_Cancelled.OnNext(Unit.Default);
         }
     }
 }
