@@ -68,7 +68,6 @@ namespace UniRx
     {
         readonly RxSubjects.Subject<T> m_Subject = new();
 
-        public bool HasObservers => m_Subject.HasObservers;
         public void OnNext(T value) => m_Subject.OnNext(value);
         public void OnError(Exception error) => m_Subject.OnError(error);
         public void OnCompleted() => m_Subject.OnCompleted();
@@ -106,7 +105,6 @@ namespace UniRx
 
         public int Count => m_Disposables.Count;
         public bool IsReadOnly => false;
-        public bool IsDisposed => m_Disposables.IsDisposed;
         public void Add(IDisposable item) => m_Disposables.Add(item);
         public bool Remove(IDisposable item) => m_Disposables.Remove(item);
         public void Clear() => m_Disposables.Clear();
@@ -167,19 +165,11 @@ namespace UniRx
 
         public static IObservable<T> First<T>(this IObservable<T> source) => Rx.Take(source, 1);
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source) => source.Subscribe(System.Reactive.Observer.Create<T>(_ => { }));
-
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) =>
             source.Subscribe(System.Reactive.Observer.Create(onNext));
 
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
             source.Subscribe(System.Reactive.Observer.Create(onNext, onCompleted));
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
-            source.Subscribe(System.Reactive.Observer.Create(onNext, onError));
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) =>
-            source.Subscribe(System.Reactive.Observer.Create(onNext, onError, onCompleted));
     }
 }
 

@@ -54,8 +54,6 @@ namespace Cysharp.Threading.Tasks
 
         public static UniTask WhenAll(IEnumerable<UniTask> tasks) => new UniTask(Task.WhenAll(tasks.Select(task => task.AsTask())));
 
-        public static UniTask WhenAll(params UniTask[] tasks) => WhenAll((IEnumerable<UniTask>)tasks);
-
         public static void Void(Func<CancellationToken, UniTask> asyncAction, CancellationToken cancellationToken) =>
             asyncAction(cancellationToken).Forget();
 
@@ -148,7 +146,6 @@ namespace Cysharp.Threading.Tasks
         public UniTask Task => new UniTask(m_Source.Task);
         public bool TrySetResult() => m_Source.TrySetResult();
         public bool TrySetCanceled(CancellationToken cancellationToken = default) => m_Source.TrySetCanceled(cancellationToken);
-        public bool TrySetException(Exception exception) => m_Source.TrySetException(exception);
     }
 
     public static class Progress

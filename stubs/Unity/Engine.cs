@@ -41,7 +41,6 @@ namespace UnityEngine
         static readonly Stopwatch s_Stopwatch = Stopwatch.StartNew();
 
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup => (float)s_Stopwatch.Elapsed.TotalSeconds;
     }
@@ -292,6 +291,5 @@ namespace UnityEngine
 {
     public class AsyncOperation
     {
-        public bool isDone => true;
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
             set => m_Name = value;
         }
 
-        public int GetInstanceID() => GetHashCode();
-
         public static void Destroy(Object obj)
         {
             if (obj is not null)
@@ -251,7 +249,6 @@ namespace UnityEngine
             return new Coroutine(routine);
         }
 
-        public void StopAllCoroutines() => m_Coroutines.Clear();
     }
 
     public sealed class Coroutine

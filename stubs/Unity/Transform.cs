@@ -1,12 +1,11 @@
 // Stand-in for Unity's Transform and RectTransform: a real hierarchy with position, rotation and
 // scale through parents. A RectTransform's anchors meet at its parent's pivot, so anchoredPosition
 // is the local position's x and y.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new();
@@ -30,8 +29,6 @@ namespace UnityEngine
             m_Parent?.m_Children.Remove(this);
             m_Parent?.m_Children.Insert(0, this);
         }
-
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
@@ -89,18 +86,6 @@ namespace UnityEngine
         {
             var local = m_Parent != null ? m_Parent.InverseTransformVector(vector) : vector;
             return Vector3.Scale(Inverse(localScale), Quaternion.Inverse(localRotation) * local);
-        }
-
-        public Transform Find(string name)
-        {
-            foreach (var child in m_Children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
         }
 
         internal virtual void CopyFrom(Transform source)
