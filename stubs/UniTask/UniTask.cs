@@ -64,17 +64,15 @@ namespace Cysharp.Threading.Tasks
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
-            readonly ConfiguredTaskAwaitable.ConfiguredTaskAwaiter m_Awaiter;
             readonly Task m_Task;
 
             internal Awaiter(Task task)
             {
-                m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
                 m_Task = task;
             }
 
-            public bool IsCompleted => m_Awaiter.IsCompleted;
-            public void GetResult() => m_Awaiter.GetResult();
+            public bool IsCompleted => m_Task.IsCompleted;
+            public void GetResult() => m_Task.GetAwaiter().GetResult();
             public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
             public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
@@ -114,17 +112,15 @@ namespace Cysharp.Threading.Tasks
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
-            readonly ConfiguredTaskAwaitable<T>.ConfiguredTaskAwaiter m_Awaiter;
-            readonly Task m_Task;
+            readonly Task<T> m_Task;
 
             internal Awaiter(Task<T> task)
             {
-                m_Awaiter = task.ConfigureAwait(false).GetAwaiter();
                 m_Task = task;
             }
 
-            public bool IsCompleted => m_Awaiter.IsCompleted;
-            public T GetResult() => m_Awaiter.GetResult();
+            public bool IsCompleted => m_Task.IsCompleted;
+            public T GetResult() => m_Task.GetAwaiter().GetResult();
             public void OnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
             public void UnsafeOnCompleted(Action continuation) => Inline.Continue(m_Task, continuation);
         }
@@ -262,8 +258,15 @@ namespace Cysharp.Threading.Tasks
     internal sealed class FrameRunner : MonoBehaviour
     {
         static FrameRunner s_Instance;
-        readonly List<(TaskCompletionSource Completion, float Seconds, CancellationToken Token)> m_Delays = new();
-        readonly Dictionary<TaskCompletionSource, float> m_Elapsed = new();
+        readonly List<Waiting> m_Delays = new();
+
+        sealed class Waiting
+        {
+            public readonly TaskCompletionSource Completion = new();
+            public float Seconds;
+            public float Elapsed;
+            public CancellationToken Token;
+        }
 
         internal static FrameRunner Instance
         {
@@ -281,10 +284,9 @@ namespace Cysharp.Threading.Tasks
 
         internal Task Delay(float seconds, CancellationToken cancellationToken)
         {
-            var completion = new TaskCompletionSource();
-            m_Delays.Add((completion, seconds, cancellationToken));
-            m_Elapsed[completion] = 0f;
-            return completion.Task;
+            var delay = new Waiting { Seconds = seconds, Token = cancellationToken };
+            m_Delays.Add(delay);
+            return delay.Completion.Task;
         }
 
         void Update()
@@ -295,7 +297,7 @@ namespace Cysharp.Threading.Tasks
                 {
                     delay.Completion.TrySetCanceled(delay.Token);
                 }
-                else if ((m_Elapsed[delay.Completion] += UnityEngine.Time.deltaTime) >= delay.Seconds)
+                else if ((delay.Elapsed += UnityEngine.Time.deltaTime) >= delay.Seconds)
                 {
                     delay.Completion.TrySetResult();
                 }
@@ -304,7 +306,6 @@ namespace Cysharp.Threading.Tasks
                     continue;
                 }
                 m_Delays.Remove(delay);
-                m_Elapsed.Remove(delay.Completion);
             }
         }
     }
