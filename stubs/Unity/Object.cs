@@ -292,43 +292,26 @@ namespace UnityEngine
             {
                 return;
             }
-            var parameters = method.GetParameters();
-            if (parameters.Length == 0)
+            object[] arguments = null;
+            if (method.GetParameters().Length == 1)
             {
-                method.Invoke(target, null);
-                return;
-            }
-            var parameterType = parameters[0].ParameterType;
-            if (value is AnimationEvent animationEvent && parameterType != typeof(AnimationEvent))
-            {
-                value = parameterType == typeof(string) ? animationEvent.stringParameter
-                      : parameterType == typeof(int) ? animationEvent.intParameter
-                      : parameterType == typeof(float) ? animationEvent.floatParameter
-                      : animationEvent.objectReferenceParameter;
+                var parameterType = method.GetParameters()[0].ParameterType;
+                if (value is AnimationEvent animationEvent && parameterType != typeof(AnimationEvent))
+                {
+                    value = parameterType == typeof(string) ? animationEvent.stringParameter
+                          : parameterType == typeof(int) ? animationEvent.intParameter
+                          : parameterType == typeof(float) ? animationEvent.floatParameter
+                          : animationEvent.objectReferenceParameter;
+                }
+                arguments = new[] { value };
             }
             try
             {
-                method.Invoke(target, new[] { value });
+                method.Invoke(target, arguments);
             }
             catch (TargetInvocationException exception)
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
-            }
-        }
-
-        public static void Call(object target, string name)
-        {
-            var method = Find(target.GetType(), name);
-            if (method != null && method.GetParameters().Length == 0)
-            {
-                try
-                {
-                    method.Invoke(target, null);
-                }
-                catch (TargetInvocationException exception)
-                {
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception.InnerException).Throw();
-                }
             }
         }
     }

@@ -26,7 +26,7 @@ namespace UnityEngine
                 if (!behaviour.m_IsAwoken && !behaviour.m_IsDestroyed)
                 {
                     behaviour.m_IsAwoken = true;
-                    Messages.Call(behaviour, "Awake");
+                    Messages.Send(behaviour, "Awake");
                 }
             }
             foreach (var child in gameObject.transform.m_Children.ToArray())
@@ -53,13 +53,13 @@ namespace UnityEngine
                     if (behaviour.isActiveAndEnabled && !behaviour.m_IsDestroyed && !behaviour.m_IsStarted)
                     {
                         behaviour.m_IsStarted = true;
-                        Messages.Call(behaviour, "Start");
+                        Messages.Send(behaviour, "Start");
                     }
                 }
                 starting = Running().Where(behaviour => !behaviour.m_IsStarted && behaviour.enabled).ToArray();
             }
             var running = Running().Where(behaviour => behaviour.m_IsStarted).ToArray();
-            Each(running, behaviour => Messages.Call(behaviour, "Update"));
+            Each(running, behaviour => Messages.Send(behaviour, "Update"));
             foreach (var behaviour in running.Where(behaviour => !behaviour.m_IsDestroyed && behaviour.gameObject.activeInHierarchy))
             {
                 foreach (var routine in behaviour.m_Coroutines.ToArray())
@@ -70,7 +70,7 @@ namespace UnityEngine
                     }
                 }
             }
-            Each(running, behaviour => Messages.Call(behaviour, "LateUpdate"));
+            Each(running, behaviour => Messages.Send(behaviour, "LateUpdate"));
             FlushDestroys();
         }
 
@@ -133,7 +133,7 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour && behaviour.m_IsAwoken && !behaviour.m_IsDestroyed)
             {
                 behaviour.m_Coroutines.Clear();
-                Messages.Call(behaviour, "OnDestroy");
+                Messages.Send(behaviour, "OnDestroy");
             }
             component.m_IsDestroyed = true;
         }
