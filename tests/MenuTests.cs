@@ -127,17 +127,24 @@ namespace ObnoZo.Tests
             presenter.SetEnabled(false);
             Assert.Empty(m_Input.Inputtables);
             Assert.NotEqual(Red, sink.GetComponent<Image>().color);
+            Host.PointerEnter(objects[2]);
+            Host.Click(objects[2]);
             presenter.SetEnabled(true);
             presenter.Exit();
             Assert.Empty(m_Input.Inputtables);
+            Host.PointerEnter(objects[2]);
+            Host.Click(objects[2]);
+            Assert.Equal(1, presenter.FocusingIndex.Value);
+            Assert.Equal(new[] { 0, 1 }, m_Decided);
             Assert.Equal(1, gate.Exits);
         }
 
         [Fact]
-        public void DeferredMenuViewIsFilledByTheArgsOfEnter()
+        public void DeferredMenuViewIsFilledByTheArgsOfEnterAndWrapsInAGrid()
         {
             var sink = BuildMenu();
             var view = sink.gameObject.AddComponent<DeferredMenuView>();
+            sink.gameObject.AddComponent<CascadeEnablable>();
             sink.gameObject.SetActive(true);
 
             var presenter = Present(view, sink);
@@ -148,6 +155,20 @@ namespace ObnoZo.Tests
             Assert.Equal(new[] { 2 }, m_Decided);
             var cursor = sink.GetComponentInChildren<UIMoveCursor>();
             Assert.Equal(new Vector3(0, -80, 0), cursor.transform.position);
+
+            // Entered again over six items laid out two to a row, 120 apart and rows 50 apart.
+            presenter.Exit();
+            sink.ReceiveArgs(MenuArgsFactory.CreateListMenuArgs("Label", "D", "E", "F"));
+            var items = MenuViewUtil.GetMenuItems(sink);
+            for (var i = 0; i < items.Count; i++) ((Component)items[i]).transform.localPosition = new Vector3(120 * (i % 2), -50 * (i / 2), 0);
+            presenter.Enter(3);
+            Assert.NotEqual(Red, ((Component)items[2]).GetComponent<Text>().color);
+            Assert.Equal(Red, ((Component)items[3]).GetComponent<Text>().color);
+            m_Input.Send(ArrowRight);
+            Assert.Equal(2, presenter.FocusingIndex.Value);
+            m_Input.Send(ArrowDown);
+            m_Input.Send(ArrowDown);
+            Assert.Equal(0, presenter.FocusingIndex.Value);
         }
 
         [Fact]

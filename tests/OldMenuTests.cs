@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Threading;
-using Cysharp.Threading.Tasks;
 using Fensalix.UI.Menu.Test;
 using ObnoZo.Input;
 using ObnoZo.UI.Menu;
@@ -23,7 +21,7 @@ namespace ObnoZo.Tests
         }
 
         /// <summary>
-        /// A game's presenter that makes its view from a prefab and removes it once it has gone out.
+        /// A game's presenter that makes its view from a prefab and leaves it in the scene after Exit.
         /// </summary>
         sealed class OldMenu : MenuPresenterNonObject
         {
@@ -36,12 +34,6 @@ namespace ObnoZo.Tests
             }
 
             protected override GameObject InstantiateViewObject(Transform parent) => View = Object.Instantiate(m_Prefab, parent);
-
-            public override async UniTask Exit(CancellationToken cancellationToken = default)
-            {
-                await base.Exit(cancellationToken);
-                Object.Destroy(View);
-            }
         }
 
         sealed class Hub : MenuHubBase
@@ -111,7 +103,9 @@ namespace ObnoZo.Tests
             Assert.Equal(1, others);
             presenter.SetEnabled(false);
             Assert.Empty(m_Input.Inputtables);
+            presenter.SetEnabled(true);
             presenter.Exit();
+            Assert.Empty(m_Input.Inputtables);
             Assert.Equal(1, gate.Exits);
         }
 
@@ -130,13 +124,11 @@ namespace ObnoZo.Tests
             m_Input.Send(Decide);
             m_Input.Send(CommonKeyType.Cancel);
             menu.Exit();
-            // The view, still there until the frame ends, is no longer heard.
+            // The view, still in the scene, is no longer heard.
             m_Input.Send(Decide);
-            Host.Step();
 
             Assert.Equal(new[] { 2 }, m_Decided);
             Assert.Equal(1, m_Cancelled);
-            Assert.True(menu.View == null);
             Assert.Empty(m_Input.Inputtables);
         }
 

@@ -46,10 +46,11 @@ namespace ObnoZo.UI.Menu
             m_Config = config ?? new MenuConfig();
             m_Inputtable = InputtableFactory.CreateInputtable(uiLevel, uiBlockingLevel, ProcessInput).AddTo(m_Disposables);
 
+            // Pointer input follows the same switch as the keys.
             if (pointerInput != null)
             {
-                pointerInput.ItemFocused.Subscribe(Focus).AddTo(m_Disposables);
-                pointerInput.ItemClicked.Subscribe(Decide).AddTo(m_Disposables);
+                pointerInput.ItemFocused.Where(_ => m_Inputtable.IsInputEnabled).Subscribe(Focus).AddTo(m_Disposables);
+                pointerInput.ItemClicked.Where(_ => m_Inputtable.IsInputEnabled).Subscribe(Decide).AddTo(m_Disposables);
             }
         }
 

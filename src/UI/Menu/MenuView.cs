@@ -22,7 +22,8 @@ namespace ObnoZo.UI.Menu
         private readonly Subject<int> m_ItemClicked = new Subject<int>();
 
         /// <summary>
-        /// -1 until the first ChangeFocus, so there is no item to unfocus then.
+        /// -1 until the first ChangeFocus, which unfocuses every item: a view built again over the
+        /// same items (DeferredMenuView on each Enter) does not know which one was focused before.
         /// </summary>
         private int m_FocusingIndex = -1;
 
@@ -52,9 +53,9 @@ namespace ObnoZo.UI.Menu
 
         public void ChangeFocus(int index)
         {
-            if (m_FocusingIndex >= 0)
+            foreach (var focusedItem in m_FocusingIndex >= 0 ? new[] { m_MenuItems[m_FocusingIndex] } : m_MenuItems)
             {
-                m_MenuItems[m_FocusingIndex].SetFocusing(false);
+                focusedItem.SetFocusing(false);
             }
 
             m_FocusingIndex = index;

@@ -48,9 +48,10 @@ namespace ObnoZo.UI.Menu {
 
     /// <summary>
     /// Finds where focus moves from the focused node in a direction: the nearest decidable node
-    /// whose anchor lies that way (a positive projection on the direction), or, with none, the
-    /// farthest decidable node the other way unless looping is forbidden. Distances are between
-    /// anchors. Returns -1 when there is no such node, or when nothing is focused yet.
+    /// whose anchor lies that way (a positive projection on the direction), or, with none and
+    /// unless looping is forbidden, the decidable node the other way that is most in line with the
+    /// focused one (the least offset across the direction), the farthest along it among those.
+    /// Returns -1 when there is no such node, or when nothing is focused yet.
     /// </summary>
     internal static int FindFocusIndex<T>(IReadOnlyList<T> nodes, Func<T, bool> isDecidable, Func<T, Vector2> getAnchor, int focusingIndex, Vector2 direction, bool isCursorLoopForbidden) {
       if (focusingIndex < 0) return -1;
@@ -59,19 +60,22 @@ namespace ObnoZo.UI.Menu {
       var nearestIndex = -1;
       var nearestDistance = float.MaxValue;
       var farthestIndex = -1;
-      var farthestDistance = 0f;
+      var farthestAcross = float.MaxValue;
+      var farthestAlong = 0f;
       for (var i = 0; i < nodes.Count; i++) {
         if (!isDecidable(nodes[i])) continue;
 
         var offset = getAnchor(nodes[i]) - focusingAnchor;
         var projection = Vector2.Dot(offset, direction);
         var distance = offset.sqrMagnitude;
+        var across = MathF.Abs(offset.x * direction.y - offset.y * direction.x);
         if (projection > 0f && distance < nearestDistance) {
           nearestIndex = i;
           nearestDistance = distance;
-        } else if (projection < 0f && distance > farthestDistance) {
+        } else if (projection < 0f && (across < farthestAcross || across == farthestAcross && -projection > farthestAlong)) {
           farthestIndex = i;
-          farthestDistance = distance;
+          farthestAcross = across;
+          farthestAlong = -projection;
         }
       }
 

@@ -67,6 +67,7 @@ namespace ObnoZo.UI.Menu
 
         public UniTask Exit(CancellationToken cancellationToken = default)
         {
+            m_InputtableComponent.IsInputEnabled = false;
             return m_Enterable != null ? m_Enterable.Exit(cancellationToken) : UniTask.CompletedTask;
         }
 
