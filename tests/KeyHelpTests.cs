@@ -44,7 +44,7 @@ namespace ObnoZo.Tests
             return gameObject.AddComponent<T>();
         }
 
-        /// <summary>A list whose help view prefab holds a text and a key view prefab 32 wide.</summary>
+        /// <summary>A list whose help view prefab holds a text of font size 20 and a key view prefab 32 wide.</summary>
         KeyHelpListView MakeList(KeyHelpListView.Direction direction)
         {
             var holder = Make<KeyImageHolder>(null, null, false, ("m_SpriteList", m_Sprites));
@@ -55,7 +55,9 @@ namespace ObnoZo.Tests
             Host.Set(keyView, "m_KeyImageHolder", holder);
             Host.Set(keyView, "m_Image", Part<Image>(key, "Image"));
             var help = Host.Prefab("Help", true);
-            Host.Set(help.AddComponent<KeyHelpView>(), "m_Text", Part<TextMeshProUGUI>(help, "Text"));
+            var text = Part<TextMeshProUGUI>(help, "Text");
+            text.fontSize = 20;
+            Host.Set(help.AddComponent<KeyHelpView>(), "m_Text", text);
             Host.Set(help.GetComponent<KeyHelpView>(), "m_KeyBindViewPrefab", key);
             return Make<KeyHelpListView>(null, null, true, ("m_Direction", direction), ("m_HelpViewPrefab", help));
         }
@@ -75,12 +77,12 @@ namespace ObnoZo.Tests
             Assert.Same(m_Sprites[0], KeyImage(decide, 0).sprite);
             Assert.Same(m_Sprites[1], KeyImage(decide, 1).sprite);
             Assert.Equal(Color.white, KeyImage(decide, 0).color);
-            Assert.Equal(32 + 4 + 32 + 16 + 15 * 18, decide.Width, 3);
+            Assert.Equal(32 + 4 + 32 + 16 + 15 * 10, decide.Width, 3);
             var back = View(list, 1);
             Assert.Equal(Color.gray, back.GetComponentInChildren<TextMeshProUGUI>().color);
             Assert.Equal(Color.gray, KeyImage(back, 0).color);
-            Assert.Equal(-(43.2f + 48 + 21.6f), back.RectTransform.anchoredPosition.y, 3);
-            Assert.Equal(2 * 43.2f + 48, ((RectTransform)list.transform).sizeDelta.y, 3);
+            Assert.Equal(-(24 + 48 + 12), back.RectTransform.anchoredPosition.y, 3);
+            Assert.Equal(2 * 24 + 48, ((RectTransform)list.transform).sizeDelta.y, 3);
 
             // A rebinding redraws the images for the input type; unused views are hidden.
             m_KeyBind.InputType = DeviceInputType.XInput;
@@ -103,11 +105,11 @@ namespace ObnoZo.Tests
             var list = MakeList(KeyHelpListView.Direction.Horizontal);
             list.ShowKeyHelpListParams(KeyHelpViewModelFactory.Create("Ok", 0), KeyHelpViewModelFactory.Create("Back", 1));
 
-            var first = 32 + 16 + 11 * 18f;
-            var second = 32 + 16 + 13 * 18f;
+            var first = 32 + 16 + 11 * 10f;
+            var second = 32 + 16 + 13 * 10f;
             Assert.Equal(first / 2, View(list, 0).RectTransform.anchoredPosition.x, 3);
             Assert.Equal(first + 48 + second / 2, View(list, 1).RectTransform.anchoredPosition.x, 3);
-            Assert.True(((RectTransform)list.transform).sizeDelta == new Vector2(first + 48 + second, 43.2f));
+            Assert.True(((RectTransform)list.transform).sizeDelta == new Vector2(first + 48 + second, 24));
         }
     }
 }

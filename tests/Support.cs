@@ -121,7 +121,8 @@ namespace ObnoZo.Tests
     }
 
     /// <summary>
-    /// Loads assets put under Resources, completing each load when the test says so.
+    /// Loads assets put under Resources, completing each load when the test says so; a cancelled
+    /// load reports it only then.
     /// </summary>
     public sealed class TestAssetLoader : IAssetLoader
     {
@@ -132,8 +133,8 @@ namespace ObnoZo.Tests
         {
             var gate = new UniTaskCompletionSource();
             Pending.Add((address, gate));
-            cancellationToken.Register(() => gate.TrySetCanceled(cancellationToken));
             await gate.Task;
+            cancellationToken.ThrowIfCancellationRequested();
             return new Loaded<T>((T)(object)Resources.Load<UnityEngine.Object>(address), this);
         }
 

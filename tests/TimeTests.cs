@@ -25,7 +25,14 @@ namespace ObnoZo.Tests
         sealed class Machine : StateMachineBase
         {
             public readonly List<IState> States = new();
+            public int Disposes;
             protected override IEnumerable<IState> GetStateEnumerable() => States;
+
+            public override void Dispose()
+            {
+                Disposes++;
+                base.Dispose();
+            }
         }
 
         static Animator Animator(float speed)
@@ -150,6 +157,12 @@ namespace ObnoZo.Tests
             Host.Step(Frame);
             Assert.True(finished);
             Assert.Contains("sub", log);
+
+            // The finished machine was disposed once; the clock runs on without it.
+            Host.Step(2, Frame);
+            clock.Pause();
+            Assert.False(machine.IsPausing.Value);
+            Assert.Equal(1, machine.Disposes);
         }
     }
 }

@@ -141,15 +141,17 @@ namespace ObnoZo.Tests
 
             view.SetAddress("a");
             view.SetAddress("b");
-            Assert.False(loader.Pending[0].Gate.TrySetResult());
-            loader.Pending[1].Gate.TrySetResult();
-            Assert.Same(sprites[1], image.sprite);
-
+            loader.Pending[0].Gate.TrySetResult();
             view.SetAddress("c");
+            loader.Pending[2].Gate.TrySetResult();
+            loader.Pending[1].Gate.TrySetResult();
+            Assert.Same(sprites[2], image.sprite);
+
+            view.SetAddress("a");
             Assert.Same(placeholder, image.sprite);
             Assert.Equal(1, loader.Released);
-            loader.Pending[2].Gate.TrySetResult();
-            Assert.Same(sprites[2], image.sprite);
+            loader.Pending[3].Gate.TrySetResult();
+            Assert.Same(sprites[0], image.sprite);
         }
     }
 }

@@ -57,8 +57,12 @@ namespace ObnoZo.Graphics
             }
             catch (Exception)
             {
-                // Any failure, cancellation included, leaves the current sprite untouched.
-                m_CancellationTokenSource = null;
+                // Any failure, cancellation included, leaves the current sprite untouched. A newer
+                // request's source is kept, so the next request still cancels it.
+                if (m_CancellationTokenSource == cancellationTokenSource)
+                {
+                    m_CancellationTokenSource = null;
+                }
                 return;
             }
 

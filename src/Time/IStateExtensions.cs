@@ -8,19 +8,21 @@ namespace ObnoZo.Time
     {
         /// <summary>
         /// Updates the state from the clock and mirrors the clock's pause onto it. When the state
-        /// finishes, it is disposed and one value is emitted.
+        /// finishes, it is disposed, no longer updated, and one value is emitted.
         /// </summary>
         public static System.IObservable<Unit> RunUntilFinish(this IState state, IClock clock)
         {
             var isFinished = new AsyncSubject<Unit>();
             var pauseDisposable = clock.Subscribe(state);
 
-            clock.OnUpdated.Subscribe(deltaSeconds =>
+            System.IDisposable updateDisposable = null;
+            updateDisposable = clock.OnUpdated.Subscribe(deltaSeconds =>
             {
                 state.Update(deltaSeconds);
 
                 if (state.IsFinished)
                 {
+                    updateDisposable.Dispose();
                     pauseDisposable.Dispose();
                     state.Dispose();
 

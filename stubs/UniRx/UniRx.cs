@@ -53,11 +53,8 @@ namespace UniRx
 
         public IDisposable Subscribe(IObserver<T> observer) => m_Subject.Subscribe(observer);
 
-        public void Dispose()
-        {
-            m_Subject.OnCompleted();
-            m_Subject.Dispose();
-        }
+        /// <summary>Completes its subscribers; its value stays readable, and disposing again does nothing.</summary>
+        public void Dispose() => m_Subject.OnCompleted();
     }
 
     public interface ISubject<T> : IObserver<T>, IObservable<T>

@@ -149,16 +149,23 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Instantiate's copy: new component instances, serialized fields copied, references inside the clone remapped.</summary>
+    /// <summary>
+    /// Instantiate's copy: new component instances, serialized fields and the stand-in's component properties
+    /// copied, references inside the clone remapped.
+    /// </summary>
     internal static class Cloner
     {
         public static GameObject Clone(GameObject source, Transform parent)
         {
             var map = new Dictionary<Object, Object>();
             var clone = CloneHierarchy(source, map);
-            foreach (var pair in map.Where(pair => pair.Key is MonoBehaviour or ScriptableObject).ToArray())
+            foreach (var pair in map.Where(pair => pair.Key is Component and not Transform).ToArray())
             {
                 CopyFields(pair.Key, pair.Value, map);
+                foreach (var property in EngineProperties(pair.Key.GetType()))
+                {
+                    property.SetValue(pair.Value, Remap(property.GetValue(pair.Key), map));
+                }
             }
             clone.transform.SetParent(parent, false);
             Activate(source, clone);
@@ -184,10 +191,6 @@ namespace UnityEngine
             {
                 var copy = (Component)Activator.CreateInstance(component.GetType(), true);
                 copy.m_GameObject = clone;
-                if (component is Behaviour behaviour)
-                {
-                    ((Behaviour)copy).enabled = behaviour.enabled;
-                }
                 clone.m_Components.Add(copy);
                 map[component] = copy;
             }
@@ -220,6 +223,10 @@ namespace UnityEngine
                 }
             }
         }
+
+        /// <summary>An engine component's state, and a behaviour's enabled: the settable properties the stand-in's components declare.</summary>
+        static IEnumerable<PropertyInfo> EngineProperties(Type type) => type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
+            .Where(property => property.SetMethod?.IsPublic == true && property.DeclaringType.Assembly == typeof(Object).Assembly && property.DeclaringType.IsSubclassOf(typeof(Component)));
 
         static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
