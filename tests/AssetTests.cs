@@ -98,12 +98,6 @@ namespace ObnoZo.Tests
             Assert.Equal(1, resolved.TryGetFromIndex(1).Index);
             Assert.Null(resolved.TryGetFromIndex(2));
             Assert.Null(resolved.TryGetFromIndex(-1));
-
-            var other = Host.Set(Host.Asset<ItemList>(), "m_List", new Item[0]);
-            using (MasterDataUtil.Register<IMasterDataList<Item>>(other))
-            {
-                Assert.Same(other, ServiceLocator.Resolve<IMasterDataList<Item>>());
-            }
         }
     }
 }

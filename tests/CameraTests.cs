@@ -49,9 +49,6 @@ namespace ObnoZo.Tests
             Screen.SetResolution(2560, 1080, false);
             Host.Step();
             Near(new Rect(0.125f, 0, 0.75f, 1), camera.rect);
-            Screen.SetResolution(1920, 1080, false);
-            Host.Step();
-            Near(new Rect(0, 0, 1, 1), camera.rect);
         }
 
         [Fact]

@@ -233,40 +233,28 @@ namespace UniRx.Triggers
     {
         public class OnStateInfo
         {
-            public Animator Animator { get; }
             public AnimatorStateInfo StateInfo { get; }
-            public int LayerIndex { get; }
 
-            public OnStateInfo(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+            public OnStateInfo(AnimatorStateInfo stateInfo)
             {
-                Animator = animator;
                 StateInfo = stateInfo;
-                LayerIndex = layerIndex;
             }
         }
 
         public class OnStateMachineInfo
         {
-            public Animator Animator { get; }
-            public int StateMachinePathHash { get; }
-
-            public OnStateMachineInfo(Animator animator, int stateMachinePathHash)
-            {
-                Animator = animator;
-                StateMachinePathHash = stateMachinePathHash;
-            }
         }
 
         readonly Subject<OnStateInfo> m_OnStateExit = new();
         readonly Subject<OnStateMachineInfo> m_OnStateMachineExit = new();
 
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) =>
-            m_OnStateExit.OnNext(new OnStateInfo(animator, stateInfo, layerIndex));
+            m_OnStateExit.OnNext(new OnStateInfo(stateInfo));
 
         public IObservable<OnStateInfo> OnStateExitAsObservable() => m_OnStateExit;
 
         public override void OnStateMachineExit(Animator animator, int stateMachinePathHash) =>
-            m_OnStateMachineExit.OnNext(new OnStateMachineInfo(animator, stateMachinePathHash));
+            m_OnStateMachineExit.OnNext(new OnStateMachineInfo());
 
         public IObservable<OnStateMachineInfo> OnStateMachineExitAsObservable() => m_OnStateMachineExit;
     }

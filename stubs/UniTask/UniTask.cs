@@ -34,22 +34,6 @@ namespace Cysharp.Threading.Tasks
 
         public Awaiter GetAwaiter() => new Awaiter(AsTask());
 
-        /// <summary>True when it was cancelled, instead of throwing.</summary>
-        public UniTask<bool> SuppressCancellationThrow() => new UniTask<bool>(Suppress(AsTask()));
-
-        static async Task<bool> Suppress(Task task)
-        {
-            try
-            {
-                await new UniTask(task);
-                return false;
-            }
-            catch (OperationCanceledException)
-            {
-                return true;
-            }
-        }
-
         public void Forget() => Forgetting.Watch(AsTask());
 
         public static UniTask WhenAll(IEnumerable<UniTask> tasks) => new UniTask(Task.WhenAll(tasks.Select(task => task.AsTask())));
@@ -108,8 +92,6 @@ namespace Cysharp.Threading.Tasks
             }
         }
 
-        public void Forget() => Forgetting.Watch(AsTask());
-
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             readonly Task<T> m_Task;
@@ -164,7 +146,7 @@ namespace Cysharp.Threading.Tasks
 
     public static class UniTaskObservableExtensions
     {
-        /// <summary>The first value, or the last one at completion; cancelled by the token.</summary>
+        /// <summary>The first value, as useFirstValue asks, the only form called; cancelled by the token.</summary>
         public static UniTask<T> ToUniTask<T>(this IObservable<T> source, bool useFirstValue = false, CancellationToken cancellationToken = default)
         {
             var completion = new TaskCompletionSource<T>();
@@ -173,7 +155,7 @@ namespace Cysharp.Threading.Tasks
                 completion.TrySetCanceled(cancellationToken);
                 return new UniTask<T>(completion.Task);
             }
-            var observer = new FirstOrLastObserver<T>(completion, useFirstValue);
+            var observer = new FirstObserver<T>(completion);
             var registration = cancellationToken.Register(() =>
             {
                 completion.TrySetCanceled(cancellationToken);
@@ -188,48 +170,28 @@ namespace Cysharp.Threading.Tasks
             return new UniTask<T>(completion.Task);
         }
 
-        sealed class FirstOrLastObserver<T> : IObserver<T>
+        sealed class FirstObserver<T> : IObserver<T>
         {
             readonly TaskCompletionSource<T> m_Completion;
-            readonly bool m_UseFirstValue;
-            bool m_HasValue;
-            T m_Value;
 
             public IDisposable Subscription;
 
-            public FirstOrLastObserver(TaskCompletionSource<T> completion, bool useFirstValue)
+            public FirstObserver(TaskCompletionSource<T> completion)
             {
                 m_Completion = completion;
-                m_UseFirstValue = useFirstValue;
             }
 
             public void OnNext(T value)
             {
-                if (m_UseFirstValue)
+                if (m_Completion.TrySetResult(value))
                 {
-                    if (m_Completion.TrySetResult(value))
-                    {
-                        Subscription?.Dispose();
-                    }
-                    return;
+                    Subscription?.Dispose();
                 }
-                m_HasValue = true;
-                m_Value = value;
             }
 
             public void OnError(Exception error) => m_Completion.TrySetException(error);
 
-            public void OnCompleted()
-            {
-                if (m_HasValue)
-                {
-                    m_Completion.TrySetResult(m_Value);
-                }
-                else
-                {
-                    m_Completion.TrySetException(new InvalidOperationException("The sequence completed with no element."));
-                }
-            }
+            public void OnCompleted() => m_Completion.TrySetException(new InvalidOperationException("The sequence completed with no element."));
         }
     }
 

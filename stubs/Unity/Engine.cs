@@ -41,16 +41,7 @@ namespace UnityEngine
         static readonly Stopwatch s_Stopwatch = Stopwatch.StartNew();
 
         public static float deltaTime { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup => (float)s_Stopwatch.Elapsed.TotalSeconds;
-    }
-
-    public enum FullScreenMode
-    {
-        ExclusiveFullScreen,
-        FullScreenWindow,
-        MaximizedWindow,
-        Windowed,
     }
 
     public static class Screen
@@ -58,13 +49,11 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
 
-        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
         }
-
-        public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
     }
 
     /// <summary>Nothing is drawn here, so clearing has nothing to clear.</summary>
@@ -121,8 +110,6 @@ namespace UnityEngine
         public string functionName { get; set; }
         public string stringParameter { get; set; }
         public int intParameter { get; set; }
-        public float floatParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
     }
 
@@ -254,9 +241,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         internal int m_Handle;
-
-        public string path => SceneManager.s_Paths.TryGetValue(m_Handle, out var path) ? path : null;
-        public bool isLoaded => SceneManager.s_Paths.ContainsKey(m_Handle);
     }
 
     /// <summary>Keeps which scenes are loaded; scene contents are the game's and are not built here.</summary>

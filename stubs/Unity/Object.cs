@@ -38,8 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
         /// <summary>The clone keeps the original's local pose under the new parent.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
@@ -216,8 +214,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -246,18 +242,15 @@ namespace UnityEngine
             {
                 m_Coroutines.Add(routine);
             }
-            return new Coroutine(routine);
+            return new Coroutine();
         }
 
     }
 
     public sealed class Coroutine
     {
-        internal readonly IEnumerator m_Routine;
-
-        internal Coroutine(IEnumerator routine)
+        internal Coroutine()
         {
-            m_Routine = routine;
         }
     }
 
@@ -298,10 +291,7 @@ namespace UnityEngine
                 var parameterType = method.GetParameters()[0].ParameterType;
                 if (value is AnimationEvent animationEvent && parameterType != typeof(AnimationEvent))
                 {
-                    value = parameterType == typeof(string) ? animationEvent.stringParameter
-                          : parameterType == typeof(int) ? animationEvent.intParameter
-                          : parameterType == typeof(float) ? animationEvent.floatParameter
-                          : animationEvent.objectReferenceParameter;
+                    value = parameterType == typeof(string) ? animationEvent.stringParameter : animationEvent.intParameter;
                 }
                 arguments = new[] { value };
             }

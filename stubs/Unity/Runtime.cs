@@ -44,7 +44,6 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.frameCount++;
             var starting = Running().Where(behaviour => !behaviour.m_IsStarted).ToArray();
             while (starting.Length > 0)
             {

@@ -14,11 +14,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent
-        {
-            get => m_Parent;
-            set => SetParent(value);
-        }
+        public Transform parent => m_Parent;
 
         public int childCount => m_Children.Count;
 
@@ -65,8 +61,6 @@ namespace UnityEngine
             var local = localPosition + localRotation * Vector3.Scale(localScale, point);
             return m_Parent != null ? m_Parent.TransformPoint(local) : local;
         }
-
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
