@@ -53,9 +53,16 @@ namespace ObnoZo.UI.Menu
 
         public void ChangeFocus(int index)
         {
-            foreach (var focusedItem in m_FocusingIndex >= 0 ? new[] { m_MenuItems[m_FocusingIndex] } : m_MenuItems)
+            if (m_FocusingIndex >= 0)
             {
-                focusedItem.SetFocusing(false);
+                m_MenuItems[m_FocusingIndex].SetFocusing(false);
+            }
+            else
+            {
+                foreach (var item in m_MenuItems)
+                {
+                    item.SetFocusing(false);
+                }
             }
 
             m_FocusingIndex = index;
