@@ -55,7 +55,7 @@ namespace ObnoZo.Tests
         [Fact]
         public void AssetCacheLoaderReportsProgressAtFrameBreaksAndCachesEveryAsset()
         {
-            foreach (var name in new[] { "a", "b", "c" })
+            foreach (var name in new[] { "a", "b", "c", "d" })
             {
                 Host.PutResource("Icons/" + name, Host.Asset<Sprite>(name));
             }
@@ -70,16 +70,18 @@ namespace ObnoZo.Tests
             Assert.True(loader.Add(dictionary, new SlowKey("c")));
             loader.StartLoad().Subscribe(progress.Add, () => completed = true);
             Assert.Equal(new[] { 0f, 0.5f }, progress);
-            Host.Step();
-            Assert.Equal(new[] { 0f, 0.5f, 1f }, progress);
+            // A task added while the batch loads joins it.
+            Assert.True(loader.Add(dictionary, new SlowKey("d")));
+            Host.Step(2);
+            Assert.Equal(new[] { 0f, 0.5f, 2f / 3f, 1f }, progress);
             Assert.False(completed);
             Host.Step();
-            Assert.Equal(new[] { 0f, 0.5f, 1f, 1f }, progress);
+            Assert.Equal(new[] { 0f, 0.5f, 2f / 3f, 1f, 1f }, progress);
             Assert.True(completed);
-            Assert.True(dictionary.IsLoaded(new SlowKey("b")) && dictionary.IsLoaded(new SlowKey("c")));
+            Assert.True(dictionary.IsLoaded(new SlowKey("c")) && dictionary.IsLoaded(new SlowKey("d")));
 
             // With nothing left to load the stream gives 1 at once.
-            Assert.False(loader.Add(dictionary, new SlowKey("c")));
+            Assert.False(loader.Add(dictionary, new SlowKey("d")));
             progress.Clear();
             loader.StartLoad().Subscribe(progress.Add);
             Assert.Equal(new[] { 1f }, progress);

@@ -89,10 +89,25 @@ namespace ObnoZo.Tests
             Host.Step(2, Frame);
             Assert.Equal(0f, Get(mixer, "Fader"));
 
+            // A change asked for while the last one fades out: the later clip plays and fades in.
+            var third = Host.Asset<AudioClip>("Third");
+            player.Play(first, false, 0.5f, 0.5f);
+            Host.Step(Frame);
+            player.Play(third, false, 0.5f, 0.5f);
+            Host.Step(2, Frame);
+            Assert.Equal((third, true, 0f), (channel.clip, channel.isPlaying, Get(mixer, "Fader")));
+
             player.Pause();
             Assert.False(channel.isPlaying);
             player.Resume();
             Assert.True(channel.isPlaying);
+
+            // The same clip asked for while it fades out to a stop plays on.
+            player.Stop(0.5f);
+            Host.Step(Frame);
+            player.Play(third, true, 0f, 0.5f);
+            Host.Step(3, Frame);
+            Assert.Equal((true, 0f), (channel.isPlaying, Get(mixer, "Fader")));
 
             player.Stop(0.5f);
             Host.Step(Frame);

@@ -128,13 +128,14 @@ namespace ObnoZo.Tests
     {
         public List<(string Address, UniTaskCompletionSource Gate)> Pending { get; } = new();
         public int Released { get; private set; }
+        public bool IsCancellable { get; set; } = true;
 
         public async UniTask<IDisposableAsset<T>> LoadAssetAsync<T>(string address, CancellationToken cancellationToken = default)
         {
             var gate = new UniTaskCompletionSource();
             Pending.Add((address, gate));
             await gate.Task;
-            cancellationToken.ThrowIfCancellationRequested();
+            if (IsCancellable) cancellationToken.ThrowIfCancellationRequested();
             return new Loaded<T>((T)(object)Resources.Load<UnityEngine.Object>(address), this);
         }
 

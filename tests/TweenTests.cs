@@ -107,6 +107,19 @@ namespace ObnoZo.Tests
             Assert.True(Done(fov.StartTransition(90f, 0f, 5f)));
             Assert.Equal(90f, camera.fieldOfView);
 
+            // A caller resumed by a superseded task may start the next transition at once.
+            async UniTask Chain()
+            {
+                await fov.StartTransition(20f, 1f);
+                await fov.StartTransition(0f, 1f);
+            }
+            var chain = Chain();
+            Host.Step(Frame);
+            Assert.True(Done(fov.StartTransition(60f, 1f)));
+            Host.Step(4, Frame);
+            Assert.True(Done(chain));
+            Assert.Equal(0f, camera.fieldOfView);
+
             var destroyed = fov.StartTransition(0f, 1f);
             UnityEngine.Object.Destroy(fov.gameObject);
             Host.Step(Frame);

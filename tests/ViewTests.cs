@@ -152,6 +152,14 @@ namespace ObnoZo.Tests
             Assert.Equal(1, loader.Released);
             loader.Pending[3].Gate.TrySetResult();
             Assert.Same(sprites[0], image.sprite);
+
+            // A load that ends after it was superseded is released.
+            loader.IsCancellable = false;
+            view.SetAddress("b");
+            view.SetAddress("c");
+            loader.Pending[4].Gate.TrySetResult();
+            loader.Pending[5].Gate.TrySetResult();
+            Assert.Equal((3, sprites[2]), (loader.Released, image.sprite));
         }
     }
 }

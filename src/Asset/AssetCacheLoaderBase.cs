@@ -112,7 +112,7 @@ namespace ObnoZo.Asset
         }
 
         /// <summary>
-        /// Tasks must not be added while this enumerates the list, or the enumerator throws.
+        /// Tasks added while this runs join the batch, so the list is walked by index.
         /// Progress is reported only at frame breaks: for example after 30 of 120 tasks it sends
         /// 0.25.
         /// </summary>
@@ -122,10 +122,10 @@ namespace ObnoZo.Asset
 
             // Real time is used so time scale and pausing do not affect the per-frame budget.
             var time = UnityEngine.Time.realtimeSinceStartup;
-            foreach( var task in m_TaskList )
+            for( int i = 0; i < m_TaskList.Count; ++i )
             {
                 //とりあえず１個ずつ入れる
-                task.Preload();
+                m_TaskList[i].Preload();
                 m_ProgressCount++;
 
                 //経過時間

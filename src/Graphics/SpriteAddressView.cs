@@ -48,7 +48,7 @@ namespace ObnoZo.Graphics
             m_CancellationTokenSource = cancellationTokenSource;
             
             // The load stops if this component is destroyed or a newer address is requested.
-            var cts = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(CancellationTokenOnDestroy, cancellationTokenSource.Token);
+            using var cts = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(CancellationTokenOnDestroy, cancellationTokenSource.Token);
             
             IDisposableAsset<Sprite> asset;
             try
@@ -66,10 +66,11 @@ namespace ObnoZo.Graphics
                 return;
             }
 
-            // A load superseded by a newer request is discarded here without taking ownership of
-            // it.
+            // A load superseded by a newer request, or finished after destruction, is released
+            // here.
             if (cts.IsCancellationRequested)
             {
+                asset.Dispose();
                 return;
             }
             

@@ -88,12 +88,14 @@ namespace ObnoZo.Sound
             var decibelOrigin = Volume;
 
             // 進行中の演出は終了する
+            UniTaskCompletionSource interruptedSource = null;
             if (m_Disposable != null)
             {
                 m_Disposable.Dispose();
                 m_Disposable = null;
-                // The interrupted fade's awaiter completes normally rather than being cancelled.
-                m_CompletionSource.TrySetResult();
+                // The interrupted fade's awaiter completes normally rather than being cancelled,
+                // once this fade is set up, so a fade that the resumed code starts takes over.
+                interruptedSource = m_CompletionSource;
                 m_CompletionSource = null;
             }
 
@@ -101,6 +103,7 @@ namespace ObnoZo.Sound
             if (duration == 0.0f)
             {
                 Volume = destination;
+                interruptedSource?.TrySetResult();
                 return UniTask.CompletedTask;
             }
 
@@ -137,7 +140,9 @@ namespace ObnoZo.Sound
                     FinishUpdate();
                 }
             }, FinishUpdate);
-            return m_CompletionSource.Task;
+            var task = m_CompletionSource.Task;
+            interruptedSource?.TrySetResult();
+            return task;
         }
 
         public UniTask SetVolumeLevel(int volumeLevel, float duration = 0.1f, CancellationToken cancellationToken = default)

@@ -20,6 +20,12 @@ namespace ObnoZo.Sound
 
         protected Dictionary<string, AudioSource> m_AudioSources = default;
 
+        /// <summary>
+        /// Sources whose stop waits for its fade-out. A play in the meantime takes the source out,
+        /// so the pending stop leaves it playing.
+        /// </summary>
+        private readonly HashSet<AudioSource> m_StoppingSources = new HashSet<AudioSource>();
+
         protected abstract int ConfigurableVolumeControllerCount { get; }
 
         public GetVolumeConfigCallback GetVolumeConfigCallback { get; set; }
@@ -43,9 +49,9 @@ namespace ObnoZo.Sound
         {
             var source = m_ChannelList[channel];
 
-            // If the same clip is already playing, only the loop flag changes. Playback is not
-            // restarted and no fade runs.
-            if (source.isPlaying && source.clip == audioClip)
+            // If the same clip is already playing and not being stopped, only the loop flag
+            // changes. Playback is not restarted and no fade runs.
+            if (source.isPlaying && source.clip == audioClip && m_StoppingSources.Remove(source) == false)
             {
                 source.loop = isLoop;
                 return;
@@ -85,6 +91,7 @@ namespace ObnoZo.Sound
             }
 
             var source = m_AudioSources[audioSourceId];
+            m_StoppingSources.Remove(source);
             source.loop = isLoop;
             source.Play();
 
@@ -124,7 +131,7 @@ namespace ObnoZo.Sound
                 async UniTaskVoid fadeThenStop(CancellationToken token)
                 {
                     await StartFadeOut(faderVolumeParameterIndex, fadeOutDuration, token);
-                    if (token.IsCancellationRequested)
+                    if (token.IsCancellationRequested || m_StoppingSources.Remove(source) == false)
                     {
                         return;
                     }
@@ -133,6 +140,7 @@ namespace ObnoZo.Sound
                     source.Stop();
                 }
 
+                m_StoppingSources.Add(source);
                 fadeThenStop(CancellationTokenOnDestroy).Forget();
             }
         }
@@ -151,13 +159,14 @@ namespace ObnoZo.Sound
                 async UniTaskVoid fadeThenStop(CancellationToken token)
                 {
                     await StartFadeOut(faderVolumeParameterIndex, fadeOutDuration, token);
-                    if (token.IsCancellationRequested)
+                    if (token.IsCancellationRequested || m_StoppingSources.Remove(source) == false)
                     {
                         return;
                     }
                     source.Stop();
                 }
 
+                m_StoppingSources.Add(source);
                 fadeThenStop(CancellationTokenOnDestroy).Forget();
             }
         }

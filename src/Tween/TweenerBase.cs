@@ -42,12 +42,14 @@ namespace ObnoZo.Tween
         protected UniTask StartTransition(float duration, float delay, bool isExit, CancellationToken cancellationToken)
         {
             // A running transition is stopped and its task is completed rather than cancelled, so
-            // callers awaiting it resume normally.
+            // callers awaiting it resume normally. It completes last, once this transition is set
+            // up, so a transition that the resumed code starts takes over from this one.
+            UniTaskCompletionSource interruptedSource = null;
             if (m_Disposable != null)
             {
                 m_Disposable.Dispose();
                 m_Disposable = null;
-                m_CompletionSource.TrySetResult();
+                interruptedSource = m_CompletionSource;
                 m_CompletionSource = null;
             }
 
@@ -56,6 +58,7 @@ namespace ObnoZo.Tween
             {
                 // Zero duration applies the final value at once and ignores the delay.
                 FinishImpl();
+                interruptedSource?.TrySetResult();
                 return UniTask.CompletedTask;
             }
 
@@ -97,7 +100,9 @@ namespace ObnoZo.Tween
                 }
             }, FinishUpdate);
 
-            return m_CompletionSource.Task;
+            var task = m_CompletionSource.Task;
+            interruptedSource?.TrySetResult();
+            return task;
         }
 
         protected abstract void InterpolateImpl(float ratio);
