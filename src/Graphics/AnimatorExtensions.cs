@@ -12,15 +12,15 @@ namespace ObnoZo.Graphics
         /// like the trigger when stateName is null. The controller needs an
         /// ObservableStateMachineTrigger behaviour.
         /// </summary>
-        public static UniTask PlayAnimation(this Animator animator, string trigger, string stateName = null,
+        public static async UniTask PlayAnimation(this Animator animator, string trigger, string stateName = null,
                                             CancellationToken cancellationToken = default)
         {
             // The wait also ends when the animator is destroyed. Cancellation is swallowed, so the
             // task completes instead of throwing.
-            var source = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
+            using var source = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
                 animator.GetCancellationTokenOnDestroy());
             animator.SetTrigger(trigger);
-            return animator
+            await animator
                         .GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
                         .OnStateExitAsObservable()
                         .Where(info => info.StateInfo.IsName(stateName ?? trigger))
@@ -31,12 +31,12 @@ namespace ObnoZo.Graphics
         /// <summary>
         /// Same wait as PlayAnimation, without setting a trigger.
         /// </summary>
-        public static UniTask WaitStateExit(this Animator animator, string stateName,
+        public static async UniTask WaitStateExit(this Animator animator, string stateName,
                                             CancellationToken cancellationToken = default)
         {
-            var source = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
+            using var source = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
                 animator.GetCancellationTokenOnDestroy());
-            return animator
+            await animator
                         .GetBehaviour<UniRx.Triggers.ObservableStateMachineTrigger>()
                         .OnStateExitAsObservable()
                         .Where(info => info.StateInfo.IsName(stateName))

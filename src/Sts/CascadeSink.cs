@@ -32,7 +32,7 @@ namespace ObnoZo.Sts
             {
                 var descendant = parent.GetChild(i);
                 // This includes a CascadeSink on a child, which forwards the args further down
-                // itself.
+                // itself, so its subtree is not visited again here.
                 var sinks = descendant.gameObject.GetComponents<ISink>();
 
                 for (int k = 0; k < sinks.Length; ++k)
@@ -42,7 +42,7 @@ namespace ObnoZo.Sts
 
                 // For example, a child with a TextSink still receives the args, but its
                 // grandchildren do not unless this flag is false.
-                if (allowsToSwallow && sinks.Length > 0) continue;
+                if ((allowsToSwallow && sinks.Length > 0) || descendant.GetComponent<CascadeSink>() != null) continue;
 
                 CascadeReceive(args, descendant, allowsToSwallow);
             }

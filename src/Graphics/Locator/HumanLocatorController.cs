@@ -74,6 +74,8 @@ namespace ObnoZo.Graphics.Locator
                 // Only the first CatchStateMachineBehaviour is used. Its sheets are matched to
                 // clips by asset name.
                 var behaviours = m_Animator.GetBehaviour<CatchStateMachineBehaviour>();
+                // A controller without catch states has no events to register.
+                if (behaviours == null) return;
 
                 var map = new Dictionary<string, AnimationCatchEventSheet>();
                 foreach (AnimationCatchEventSheet behaviour in behaviours.EventSheetList)

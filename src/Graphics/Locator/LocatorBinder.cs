@@ -80,6 +80,7 @@ namespace ObnoZo.Graphics.Locator
                 m_BindTarget = null;
                 m_BindingDisposable = null;
                 m_BinderTransform = null;
+                BindingSubLocatorName = null;
             }));
             
             m_BinderTransform = myLocator;

@@ -40,14 +40,14 @@ namespace ObnoZo.UI.Menu
             m_ExitFinished.AddTo(this);
         }
 
-        public UniTask Enter(CancellationToken cancellationToken = default)
+        public async UniTask Enter(CancellationToken cancellationToken = default)
         {
             // Links the caller's token with this object's lifetime, so EnterImpl stops when either
             // cancels.
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
             m_InputtableComponent.IsInputEnabled = true;
             OpenHubMenu();
-            return EnterImpl(cts.Token);
+            await EnterImpl(cts.Token);
         }
 
         protected virtual UniTask EnterImpl(CancellationToken cancellationToken)

@@ -31,7 +31,7 @@ namespace ObnoZo.UI.Menu
 
         public virtual async UniTask Enter(int initialFocusIndex, bool isInitialEnabled = true, IReadOnlyDictionary<string, object> args = null, CancellationToken cancellationToken = default)
         {
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
             
             // The sink is looked up on each Enter, and args are passed to it only when both are
             // present.
@@ -47,10 +47,10 @@ namespace ObnoZo.UI.Menu
             View.Focus(initialFocusIndex);
         }
 
-        public virtual UniTask Exit(CancellationToken cancellationToken = default)
+        public virtual async UniTask Exit(CancellationToken cancellationToken = default)
         {
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
-            return View.Exit(cts.Token);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, CancellationTokenOnDestroy);
+            await View.Exit(cts.Token);
         }
 
         public virtual void SetEnabled(bool isEnabled)

@@ -46,6 +46,7 @@ namespace ObnoZo.UI.Menu
 
         public virtual void Dispose()
         {
+            m_MenuViewDisposables?.Dispose();
             Disposables.Dispose();
         }
         
@@ -69,10 +70,13 @@ namespace ObnoZo.UI.Menu
             
             // Disposing the presenter cancels this token, which stops a pending Enter or Exit.
             var cancellationDisposable = new CancellationDisposable().AddTo(Disposables);
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationDisposable.Token, cancellationToken);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationDisposable.Token, cancellationToken);
             await m_View.Enter(cts.Token);
+            var isCancelled = cts.IsCancellationRequested;
+            // Removing the call's cancellation from Disposables also disposes it.
+            Disposables.Remove(cancellationDisposable);
             // On cancellation the initial focus is skipped.
-            if (cts.IsCancellationRequested) return;
+            if (isCancelled) return;
             
             m_View.Focus(initialFocusIndex);
         }
@@ -80,10 +84,12 @@ namespace ObnoZo.UI.Menu
         public virtual async UniTask Exit(CancellationToken cancellationToken = default)
         {
             var cancellationDisposable = new CancellationDisposable().AddTo(Disposables);
-            var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationDisposable.Token, cancellationToken);
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationDisposable.Token, cancellationToken);
             await m_View.Exit(cts.Token);
+            var isCancelled = cts.IsCancellationRequested;
+            Disposables.Remove(cancellationDisposable);
             // If cancelled, the view and its subscriptions stay referenced.
-            if (cts.IsCancellationRequested) return;
+            if (isCancelled) return;
 
             m_MenuViewDisposables.Dispose();
             m_MenuViewDisposables = null;
