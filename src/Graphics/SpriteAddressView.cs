@@ -3,7 +3,6 @@ using Cysharp.Threading.Tasks;
 using ObnoZo.Asset;
 using UnityEngine;
 using UnityEngine.UI;
-using AssetLoader = ObnoZo.Asset.IAssetLoader;
 
 namespace ObnoZo.Graphics
 {
@@ -53,7 +52,7 @@ namespace ObnoZo.Graphics
             IDisposableAsset<Sprite> asset;
             try
             {
-                asset = await ServiceLocator.Resolve<AssetLoader>().LoadAssetAsync<Sprite>(address, cts.Token);
+                asset = await ServiceLocator.Resolve<IAssetLoader>().LoadAssetAsync<Sprite>(address, cts.Token);
             }
             catch (Exception)
             {
