@@ -73,15 +73,15 @@ namespace ObnoZo.Graphics.Locator
             {
                 // Only the first CatchStateMachineBehaviour is used. Its sheets are matched to
                 // clips by asset name.
-                var behaviours = m_Animator.GetBehaviour<CatchStateMachineBehaviour>();
+                var catchBehaviour = m_Animator.GetBehaviour<CatchStateMachineBehaviour>();
                 // A controller without catch states has no events to register.
-                if (behaviours == null) return;
+                if (catchBehaviour == null) return;
 
                 var map = new Dictionary<string, AnimationCatchEventSheet>();
-                foreach (AnimationCatchEventSheet behaviour in behaviours.EventSheetList)
+                foreach (var eventSheet in catchBehaviour.EventSheetList)
                 {
                     // Two sheets with the same name make Add throw.
-                    map.Add(behaviour.name, behaviour);
+                    map.Add(eventSheet.name, eventSheet);
                 }
                 
                 // Clips that are shared between controllers get the events added again for each
