@@ -135,7 +135,7 @@ namespace ObnoZo.Asset
                 if( deltaTime >= LoadDurationPerFrame )
                 {
                     //経過報告
-                    m_ProgressSubject.OnNext( ( float )m_ProgressCount / ( float )m_TaskList.Count );
+                    m_ProgressSubject.OnNext( ( float )m_ProgressCount / m_TaskList.Count );
 
                     isFirstFrame = false;
 

@@ -26,7 +26,7 @@ namespace ObnoZo.Scene
             DontDestroyOnLoad(this);
             // Progress reported by loaders drives the gauge.
             Progress = Cysharp.Threading.Tasks.Progress.Create<float>(r => m_Gauge.SetValue(r, 1f, true));
-            ServiceLocator.Register(this as ILoadingView).AddTo(this);
+            ServiceLocator.Register<ILoadingView>(this).AddTo(this);
         }
 
         public async UniTask StartLoading(bool isImmediate)

@@ -99,7 +99,7 @@ namespace ObnoZo.Graphics.Camera
             m_CurrentHeight = UnityEngine.Screen.height;
             // Ratio of the screen aspect to 16:9. For 1920x1200, 1.6 / 1.778 = 0.9, a narrower
             // screen than the target.
-            var ratio = ( float )m_CurrentWidth  / ( float )m_CurrentHeight / c_TargetAspectRatio;
+            var ratio = ( float )m_CurrentWidth / m_CurrentHeight / c_TargetAspectRatio;
 
             // Narrower screen: full width, height cut to the ratio and centred. With 0.9 the
             // viewport is 0.9 high at y 0.05.
