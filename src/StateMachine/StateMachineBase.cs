@@ -21,10 +21,9 @@ namespace ObnoZo.StateMachine
                 m_isInitialized = true;
 
                 m_Enumerator = GetStateEnumerable().GetEnumerator();
-                var result = m_Enumerator.MoveNext();
 
                 // An empty sequence finishes on the first update.
-                if (!result)
+                if (!m_Enumerator.MoveNext())
                 {
                     IsFinished = true;
                     return;
@@ -43,8 +42,7 @@ namespace ObnoZo.StateMachine
                 m_CurrentDisposable.Dispose();
                 m_Enumerator.Current.Dispose();
 
-                var result = m_Enumerator.MoveNext();
-                if (!result)
+                if (!m_Enumerator.MoveNext())
                 {
                     m_CurrentDisposable = null;
                     IsFinished = true;

@@ -9,8 +9,7 @@ namespace ObnoZo.Sts
             // Values of other types, and null, are ignored without error.
             if (obj is not T) return;
 
-            var value = (T)obj;
-            Receive(value);
+            Receive((T)obj);
         }
 
         protected abstract void Receive(T value);

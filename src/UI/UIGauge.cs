@@ -68,9 +68,8 @@ namespace ObnoZo.UI
             if (isAnime)
             {
                 // Ten frames at 60 fps, about 0.167 seconds.
-                float animTime = 10f / 60f;
                 m_Tick = 0;
-                m_Duration = animTime;
+                m_Duration = 10f / 60f;
 
                 // Starting from the current x lets a new value retarget a running animation
                 // without a jump.

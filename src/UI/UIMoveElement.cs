@@ -43,20 +43,16 @@ namespace ObnoZo.UI
             // Jumps to the offset position first, so each Enter starts from outside, even after an
             // Exit that was cut short.
             m_PositionTweener.SetPosition(ExitingPosition, true);
-            var enterTask = m_PositionTweener.StartTransition(m_EnteringPosition, true,
+            return m_PositionTweener.StartTransition(m_EnteringPosition, true,
                 CommonConst.GetAnimationDuration(m_DurationType), 0f, false,
                 cancellationToken);
-
-            return enterTask;
         }
 
         public UniTask Exit(CancellationToken cancellationToken)
         {
             // Exit starts from wherever the element currently is, so it can begin mid-Enter.
-            var exitTask = m_PositionTweener.StartTransition(ExitingPosition, true,
+            return m_PositionTweener.StartTransition(ExitingPosition, true,
                 CommonConst.GetAnimationDuration(m_DurationType), 0f, true, cancellationToken);
-            
-            return exitTask;
         }
     }
 }

@@ -41,18 +41,14 @@ namespace ObnoZo.UI
             // interrupted Exit.
             m_ScaleTweener.SetScale(Vector3.zero);
             // Enter always ends at scale one, replacing any other scale set in the scene.
-            var enterTask = m_ScaleTweener.StartTransition(Vector3.one, 
+            return m_ScaleTweener.StartTransition(Vector3.one, 
                 CommonConst.GetAnimationDuration(m_DurationType), 0f, false, cancellationToken);
-
-            return enterTask;
         }
 
         public UniTask Exit(CancellationToken cancellationToken)
         {
-            var exitTask = m_ScaleTweener.StartTransition(Vector3.zero,
+            return m_ScaleTweener.StartTransition(Vector3.zero,
                     CommonConst.GetAnimationDuration(m_DurationType), 0f, true, cancellationToken);
-            
-            return exitTask;
         }
     }
 }
