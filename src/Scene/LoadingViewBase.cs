@@ -53,7 +53,7 @@ namespace ObnoZo.Scene
         {
             // A brief fixed pause keeps the final gauge value visible. The fade-out is not
             // awaited, so this returns while the screen is still fading.
-            await UniTask.Delay(TimeSpan.FromSeconds(0.266666687f), false, PlayerLoopTiming.Update);
+            await UniTask.Delay(TimeSpan.FromSeconds(CommonConst.GetAnimationDuration(AnimationDurationType.Normal)), false, PlayerLoopTiming.Update);
             m_Gauge.gameObject.SetActive(false);
             m_Fader.StartTransition(0f, 1).Forget();
         }
