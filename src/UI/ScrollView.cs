@@ -39,7 +39,7 @@ namespace ObnoZo.UI
                 = new Rect(
                     _rectTransform.TransformPoint((Vector3)_rectTransform.rect.position - (_rectTransform.localPosition - m_OriginalLocalPosition)),
                     _rectTransform.TransformVector(_rectTransform.sizeDelta)
-                ); ;
+                );
 
             bool shouldMove = false;
             Vector3 diff = Vector3.zero;

@@ -28,7 +28,7 @@ namespace ObnoZo.UI.KeyHelp {
 
     public float Height {
       get {
-        return m_RectTransform.sizeDelta.y;;
+        return m_RectTransform.sizeDelta.y;
       }
     }
 
